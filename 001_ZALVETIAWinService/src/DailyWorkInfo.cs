@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using ZALVETIA.Util.Text;
 namespace ZALVETIA.WinService
 {
 	/// <summary>

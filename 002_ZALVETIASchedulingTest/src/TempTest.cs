@@ -192,6 +192,7 @@ namespace ZALVETIA.Scheduling.Test
         }
 
         [Test]
+        [Platform("Win")]
         public void GetAllServiceTest()
         {
             ServiceController[] services =  ServiceController.GetServices();
@@ -202,6 +203,7 @@ namespace ZALVETIA.Scheduling.Test
         }
 
         [Test]
+        [Platform("Win")]
         public void GetDebugTest()
         {
             ServiceController sc =  GetService();

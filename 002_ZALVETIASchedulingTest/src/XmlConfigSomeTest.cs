@@ -43,9 +43,8 @@ namespace ZALVETIA.Scheduling.Test
         [Test]
         public void ReadConfigTest()
         {
-            // The absolute path ties this test to one machine's file layout.
             WinService.ExecutionConfig config = ZALVETIA.Util.Text.Serializer.XmlDeserializerFormFile<WinService.ExecutionConfig>(
-                @"E:\Document\My Projects\TelriNia Project\NUint.Test\bin\Tasks.Execution.xml");
+                WinService.ExecutionConfig.FilePath);
         
             // Jobs[0] throws if the file contains no jobs.
             Console.WriteLine(config.Jobs[0].Name);
@@ -77,7 +76,7 @@ namespace ZALVETIA.Scheduling.Test
         {
 
             string contents = "";
-            string path = @"E:\Document\My Projects\TelriNia Project\NUint.Test\bin\Tasks.Execution.xml";
+            string path = WinService.ExecutionConfig.FilePath;
 
             using (XmlReader reader = XmlReader.Create(path))
             {

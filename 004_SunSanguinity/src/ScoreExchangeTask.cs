@@ -17,9 +17,12 @@ namespace Sun.Sanguinity
 
         protected override Result Work()
         {
-            var isPeriodDate = IsPeriodDate(new DateTime(2010, 6, 16));
+            var isPeriodDate = IsPeriodDate(SystemTime.Now());
 
-            workLog.InfoFormat("今天是工作日期。");
+            if (isPeriodDate)
+            {
+                workLog.InfoFormat("今天是工作日期。");
+            }
 
 
 
