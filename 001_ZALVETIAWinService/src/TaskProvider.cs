@@ -44,8 +44,9 @@ namespace ZALVETIA.WinService
             _runs = 0;
             _errors = 0;
             DateTime now = SystemTime.Now();
-            Arm(string.IsNullOrEmpty(Task.Execution.Cron) ? InWindow(now) : NextCron(now));
-            log.InfoFormat("{0} started, first run at {1}", Task.Name, NextRun);
+            DateTime? first = string.IsNullOrEmpty(Task.Execution.Cron) ? InWindow(now) : NextCron(now);
+            log.InfoFormat("{0} started, first run at {1}", Task.Name, first);
+            Arm(first);
         }
 
         public void Stop()
