@@ -99,7 +99,7 @@ namespace ZALVETIA.Scheduling.Test
             };
         }
 
-        private static string ScoreExchangeExtend(DateTime beginDate, int intervalDays)
+        private static string PeriodExtend(DateTime beginDate, int intervalDays)
         {
             return new ScoreExchangeExtend { Period = new BloodSocrePeriod { BeginDate = beginDate, IntervalDays = intervalDays } }.CreateConfigXml();
         }
@@ -124,7 +124,7 @@ namespace ZALVETIA.Scheduling.Test
         {
             Write(typeof(ScoreExchangeTask),
                 new ExecutionInfo { Daily = new DailyWorkInfo { TimeRang = "00:00:00~23:59:59", Interval = TimeSpan.FromSeconds(1) } },
-                ScoreExchangeExtend(_now.Date, 1));
+                PeriodExtend(_now.Date, 1));
             Task4WinService service = new Task4WinService();
 
             service.Start();
@@ -252,7 +252,7 @@ namespace ZALVETIA.Scheduling.Test
         [TestCase(10, false, Description = "off the period")]
         public void ScoreExchangeWorksOnPeriodDates(int day, bool logged)
         {
-            Write(typeof(ScoreExchangeTask), Daily(), ScoreExchangeExtend(Day, 7));
+            Write(typeof(ScoreExchangeTask), Daily(), PeriodExtend(Day, 7));
 
             RunAt(new ScoreExchangeTask(), Day.AddDays(day - 2).AddHours(10));
 
@@ -263,7 +263,7 @@ namespace ZALVETIA.Scheduling.Test
         [Test]
         public void ScoreExchangeWithoutIntervalDaysEndsAsAnError()
         {
-            Write(typeof(ScoreExchangeTask), Daily(), ScoreExchangeExtend(Day, 0));
+            Write(typeof(ScoreExchangeTask), Daily(), PeriodExtend(Day, 0));
 
             RunAt(new ScoreExchangeTask(), Day.AddHours(10));
 
