@@ -25,7 +25,7 @@ namespace ZALVETIA.Scheduling.Test
             {
                 Id = "45",Name = "test",Execution = new WinService.ExecutionInfo()
             };
-            ((IList<WinService.JobInfo>)config.Jobs).Add(info);
+            config.Jobs.Add(info);
 
             foreach(var a in config.Jobs)
             {
